@@ -19,7 +19,8 @@ public class PollingPeer : IDisposable {
     Disconnecting = 4,
     Disconnected = 5,
     Destroying = 6,
-    Destroyed = 7
+    Destroyed = 7,
+    Failed = 8
   }
 
   internal PollingPeer(IntPtr cPtr, bool cMemoryOwn) {
@@ -97,7 +98,7 @@ public class PollingPeer : IDisposable {
   }
 
   public virtual PollingPeer.ConnectionState GetConnectionState() {
-    // The native int is cast without a range check. A value outside 0..7 becomes an unnamed
+    // The native int is cast without a range check. A value outside 0..8 becomes an unnamed
     // ConnectionState.
     PollingPeer.ConnectionState ret = (PollingPeer.ConnectionState)WebRtcSwigPINVOKE.PollingPeer_GetConnectionState(swigCPtr);
     if (WebRtcSwigPINVOKE.SWIGPendingException.Pending) throw WebRtcSwigPINVOKE.SWIGPendingException.Retrieve();

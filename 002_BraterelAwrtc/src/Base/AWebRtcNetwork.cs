@@ -312,7 +312,7 @@ namespace Braterel.Awrtc.Base
             if (TryGetPeer(id, out peer))
             {
                 // Disconnected is queued for this id even if the peer was still negotiating,
-                // unlike the FailedToConnect path.
+                // unlike the ConnectionFailed path.
                 HandleDisconnect(id);
             }
         }
@@ -483,7 +483,7 @@ namespace Braterel.Awrtc.Base
                     }
 
                 }
-                else if (evt.Type == NetEventType.FailedToConnect)
+                else if (evt.Type == NetEventType.ConnectionFailed)
                 {
                     InitialSignalingFailed(evt.ConnectionId, evt.ErrorInfo);
                 }
@@ -566,7 +566,7 @@ namespace Braterel.Awrtc.Base
             foreach (var endpoint in finishedOrFailedPeers)
             {
                 // Peers that were connected report Disconnected, and peers still negotiating
-                // report FailedToConnect. Users therefore never see Disconnected without an
+                // report ConnectionFailed. Users therefore never see Disconnected without an
                 // earlier NewConnection.
                 if (endpoint.HasFullyConnected)
                 {
@@ -766,7 +766,7 @@ namespace Braterel.Awrtc.Base
             {
                 // Queued before removal, so the event carries the id even though the endpoint is
                 // gone afterwards.
-                mEvents.Enqueue(new NetworkEvent(NetEventType.FailedToConnect, ep.ConnectionId, errorInfo));
+                mEvents.Enqueue(new NetworkEvent(NetEventType.ConnectionFailed, ep.ConnectionId, errorInfo));
                 RemoveEndpoint(ep);
             }
             else
@@ -817,8 +817,8 @@ namespace Braterel.Awrtc.Base
             // bytes.
             int len = UnicodeEncoding.Unicode.GetByteCount(msg);
             var buffer = ByteArrayBuffer.Get(len, false);
-            UnicodeEncoding.Unicode.GetBytes(msg, 0, msg.Length, buffer.array, buffer.Offset);
-            (buffer as ByteArrayBuffer).PositionWriteRelative = len;
+            UnicodeEncoding.Unicode.GetBytes(msg, 0, msg.Length, buffer.Buffer, buffer.Offset);
+            (buffer as ByteArrayBuffer).ContentLength = len;
             return buffer;
         }
 

@@ -214,7 +214,7 @@ namespace Braterel.Awrtc.Native
 
         public virtual ICall CreateCall(NetworkConfig inConfig)
         {
-            CommonNetworkConfig config = InitConfig(inConfig);
+            Base.CommonNetworkConfig config = InitConfig(inConfig);
 
             NativeWebRtcCall call = new NativeWebRtcCall(this, config);
             mCalls.Add(call);

@@ -1,5 +1,4 @@
 using Braterel.Awrtc.Base;
-using WebRtcCSharp;
 
 
 namespace Braterel.Awrtc.Native

@@ -2,7 +2,7 @@ using Braterel.Awrtc.Base;
 using System;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
-using WebSocketSharpUnityMod;
+using WebSocketSharp;
 
 namespace Braterel.Awrtc.Native
 {
@@ -26,7 +26,7 @@ namespace Braterel.Awrtc.Native
         public event OnMessageCallback OnMessage;
         public event OnTextMessageCallback OnTextMessage;
 
-        WebSocketSharpUnityMod.WebSocket mSocket;
+        WebSocketSharp.WebSocket mSocket;
 
         WebsocketReadyState mState;
         public WebsocketReadyState ReadyState
@@ -48,7 +48,7 @@ namespace Braterel.Awrtc.Native
         {
             string[] subProtocols = new string[] { };
 
-            mSocket = new WebSocketSharpUnityMod.WebSocket(url, subProtocols);
+            mSocket = new WebSocketSharp.WebSocket(url, subProtocols);
             
 
 
@@ -67,7 +67,7 @@ namespace Braterel.Awrtc.Native
                 mSocket.SslConfiguration.ServerCertificateValidationCallback = CertCallback;
             }
             // Returns right away; the result arrives through OnOpen, OnError or OnClose.
-            mSocket.ConnectAsync();
+            System.Threading.Tasks.Task.Run(mSocket.Connect);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Braterel.Awrtc.Native
             }
         }
 
-        private void OnWebsocketOnClose(Object sender, WebSocketSharpUnityMod.CloseEventArgs evt)
+        private void OnWebsocketOnClose(Object sender, WebSocketSharp.CloseEventArgs evt)
         {            
             // State is CLOSING while OnClose runs and becomes CLOSED only after the handlers
             // return.
@@ -115,7 +115,7 @@ namespace Braterel.Awrtc.Native
             mState = WebsocketReadyState.CLOSED; 
         }
 
-        private void OnWebsocketOnMessage(Object sender, WebSocketSharpUnityMod.MessageEventArgs evt)
+        private void OnWebsocketOnMessage(Object sender, WebSocketSharp.MessageEventArgs evt)
         {
             // Text messages are forwarded only if OnMessage is also subscribed.
             if (OnMessage != null)
@@ -127,7 +127,7 @@ namespace Braterel.Awrtc.Native
             }
         }
 
-        private void OnWebsocketOnError(object sender, WebSocketSharpUnityMod.ErrorEventArgs e)
+        private void OnWebsocketOnError(object sender, WebSocketSharp.ErrorEventArgs e)
         {
             if (OnError != null)
             {
@@ -154,7 +154,7 @@ namespace Braterel.Awrtc.Native
 
                         //normally this is not necessary since websocket# closes automatically if no one has
                         //a ref to it but it doesn't hurt to be sure..
-                        mSocket.CloseAsync();
+                        System.Threading.Tasks.Task.Run(mSocket.Close);
                     }
                 }
 

@@ -8,7 +8,7 @@ namespace Braterel.Awrtc.Native
         /// Copies only values that are set, so unset options keep the native defaults instead of
         /// being overwritten with zero or null.
         /// </summary>
-        public static MediaConfig ConfigToConstraints(Braterel.Awrtc.MediaConfig config)
+        public static WebRtcCSharp.MediaConfig ConfigToConstraints(Braterel.Awrtc.MediaConfig config)
         {
             WebRtcCSharp.MediaConfig constraints = new WebRtcCSharp.MediaConfig();
             constraints.audio = config.Audio;

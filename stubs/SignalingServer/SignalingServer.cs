@@ -1,0 +1,251 @@
+// Stands in for the signaling relay server that WebsocketNetwork clients talk to. One websocket
+// is one client; binary messages are NetworkEvent bytes. Addresses are exclusive on the path "/"
+// and shared on "/shared", where each new listener is connected to every listener already there.
+using System;
+using System.Collections.Generic;
+using WebSocketSharp;
+using WebSocketSharp.Server;
+
+namespace Braterel.Awrtc.Stubs
+{
+    public class SignalingServer
+    {
+        /// <summary>
+        /// The first id the relay gives to a client for a connection the client did not start.
+        /// </summary>
+        public const short FIRST_SERVER_ID = 16384;
+
+        readonly object mLock = new object();
+        readonly WebSocketServer mServer;
+        /// <summary>
+        /// Listeners by path and address ("/ name" or "/shared name").
+        /// </summary>
+        readonly Dictionary<string, List<Client>> mListeners = new Dictionary<string, List<Client>>();
+
+        /// <summary>
+        /// url: ws://HOST:PORT; a path in it is ignored, both "/" and "/shared" are served.
+        /// </summary>
+        public SignalingServer(string url)
+        {
+            Uri uri = new Uri(url);
+            mServer = new WebSocketServer(uri.Scheme + "://" + uri.Authority);
+            mServer.AddWebSocketService<Client>("/", client => client.Relay = this);
+            mServer.AddWebSocketService<Client>("/shared", client =>
+            {
+                client.Relay = this;
+                client.Shared = true;
+            });
+        }
+
+        public void Start()
+        {
+            mServer.Start();
+        }
+
+        /// <summary>
+        /// Closes every client socket; their clients then see their connections end.
+        /// </summary>
+        public void Stop()
+        {
+            if (mServer.IsListening)
+            {
+                mServer.Stop();
+            }
+        }
+
+        void OnMessage(Client client, byte[] msg)
+        {
+            lock (mLock)
+            {
+                if (NetworkEvent.IsMetaEvent(msg))
+                {
+                    if (msg[0] == 201)
+                    {
+                        // Protocol version 2: the client then expects answers to its heartbeats.
+                        client.SendBytes(new byte[] { 201, 2 });
+                    }
+                    else if (msg[0] == 202)
+                    {
+                        client.SendBytes(new byte[] { 202 });
+                    }
+                    return;
+                }
+                NetworkEvent evt = NetworkEvent.FromByteArray(msg);
+                short id = evt.ConnectionId.id;
+                switch (evt.Type)
+                {
+                    case NetEventType.ServerInitialized:
+                        Listen(client, evt.Info);
+                        break;
+                    case NetEventType.ServerClosed:
+                        StopListening(client);
+                        client.SendEvent(NetEventType.ServerClosed, ConnectionId.INVALID.id, null);
+                        break;
+                    case NetEventType.NewConnection:
+                        List<Client> listeners;
+                        if (mListeners.TryGetValue(Key(client, evt.Info), out listeners))
+                        {
+                            Link(client, id, listeners[0], listeners[0].NextId());
+                        }
+                        else
+                        {
+                            client.SendEvent(NetEventType.ConnectionFailed, id, null);
+                        }
+                        break;
+                    case NetEventType.Disconnected:
+                        if (client.Links.ContainsKey(id))
+                        {
+                            Unlink(client, id);
+                            // Also told to the client that asked, so it drops the id as well.
+                            client.SendEvent(NetEventType.Disconnected, id, null);
+                        }
+                        break;
+                    case NetEventType.ReliableMessageReceived:
+                    case NetEventType.UnreliableMessageReceived:
+                        LinkEnd to;
+                        if (client.Links.TryGetValue(id, out to))
+                        {
+                            to.Other.SendBytes(NetworkEvent.ToByteArray(new NetworkEvent(evt.Type, new ConnectionId(to.OtherId), evt.MessageData)));
+                        }
+                        break;
+                }
+            }
+        }
+
+        static string Key(Client client, string address)
+        {
+            return (client.Shared ? "/shared " : "/ ") + address;
+        }
+
+        void Listen(Client client, string address)
+        {
+            string key = Key(client, address);
+            List<Client> listeners;
+            if (mListeners.TryGetValue(key, out listeners) && client.Shared == false)
+            {
+                client.SendEvent(NetEventType.ServerInitFailed, ConnectionId.INVALID.id, address);
+                return;
+            }
+            if (listeners == null)
+            {
+                listeners = new List<Client>();
+                mListeners[key] = listeners;
+            }
+            client.SendEvent(NetEventType.ServerInitialized, ConnectionId.INVALID.id, address);
+            foreach (Client other in listeners)
+            {
+                Link(client, client.NextId(), other, other.NextId());
+            }
+            listeners.Add(client);
+            client.Addresses.Add(key);
+        }
+
+        void StopListening(Client client)
+        {
+            foreach (string key in client.Addresses)
+            {
+                mListeners[key].Remove(client);
+                if (mListeners[key].Count == 0)
+                {
+                    mListeners.Remove(key);
+                }
+            }
+            client.Addresses.Clear();
+        }
+
+        /// <summary>
+        /// Joins a's id and b's id and tells both sides of the new connection.
+        /// </summary>
+        static void Link(Client a, short idA, Client b, short idB)
+        {
+            a.Links[idA] = new LinkEnd(b, idB);
+            b.Links[idB] = new LinkEnd(a, idA);
+            b.SendEvent(NetEventType.NewConnection, idB, null);
+            a.SendEvent(NetEventType.NewConnection, idA, null);
+        }
+
+        /// <summary>
+        /// Drops the link of client's id and tells the other side.
+        /// </summary>
+        static void Unlink(Client client, short id)
+        {
+            LinkEnd link = client.Links[id];
+            client.Links.Remove(id);
+            link.Other.Links.Remove(link.OtherId);
+            link.Other.SendEvent(NetEventType.Disconnected, link.OtherId, null);
+        }
+
+        void OnClosed(Client client)
+        {
+            lock (mLock)
+            {
+                StopListening(client);
+                foreach (short id in new List<short>(client.Links.Keys))
+                {
+                    Unlink(client, id);
+                }
+            }
+        }
+
+        class LinkEnd
+        {
+            public readonly Client Other;
+            public readonly short OtherId;
+
+            public LinkEnd(Client other, short otherId)
+            {
+                Other = other;
+                OtherId = otherId;
+            }
+        }
+
+        /// <summary>
+        /// One websocket: its listening addresses and its links, by the ids this client knows.
+        /// </summary>
+        class Client : WebSocketBehavior
+        {
+            public SignalingServer Relay;
+            public bool Shared;
+            public readonly List<string> Addresses = new List<string>();
+            public readonly Dictionary<short, LinkEnd> Links = new Dictionary<short, LinkEnd>();
+            short mNextId = FIRST_SERVER_ID;
+
+            public short NextId()
+            {
+                return mNextId++;
+            }
+
+            public void SendEvent(NetEventType type, short id, string info)
+            {
+                SendBytes(NetworkEvent.ToByteArray(new NetworkEvent(type, new ConnectionId(id), info)));
+            }
+
+            /// <summary>
+            /// A socket that is already closing drops the message; its close cleans up.
+            /// </summary>
+            public void SendBytes(byte[] data)
+            {
+                try
+                {
+                    Send(data);
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            protected override void OnMessage(WebSocketSharp.MessageEventArgs e)
+            {
+                if (e.IsBinary)
+                {
+                    Relay.OnMessage(this, e.RawData);
+                }
+            }
+
+            protected override void OnClose(WebSocketSharp.CloseEventArgs e)
+            {
+                Relay.OnClosed(this);
+            }
+        }
+    }
+}

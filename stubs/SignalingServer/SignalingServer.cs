@@ -1,10 +1,15 @@
 // Stands in for the signaling relay server that WebsocketNetwork clients talk to. One websocket
 // is one client; binary messages are NetworkEvent bytes. Addresses are exclusive on the path "/"
 // and shared on "/shared", where each new listener is connected to every listener already there.
+// It serves websockets with .NET's HttpListener: websocket-sharp's server calls
+// Delegate.BeginInvoke (not supported on .NET 10) when a message arrives while it opens a socket.
 using System;
 using System.Collections.Generic;
-using WebSocketSharp;
-using WebSocketSharp.Server;
+using System.IO;
+using System.Net;
+using System.Net.WebSockets;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace Braterel.Awrtc.Stubs
 {
@@ -16,7 +21,8 @@ namespace Braterel.Awrtc.Stubs
         public const short FIRST_SERVER_ID = 16384;
 
         readonly object mLock = new object();
-        readonly WebSocketServer mServer;
+        readonly HttpListener mListener = new HttpListener();
+        readonly List<Client> mClients = new List<Client>();
         /// <summary>
         /// Listeners by path and address ("/ name" or "/shared name").
         /// </summary>
@@ -27,19 +33,13 @@ namespace Braterel.Awrtc.Stubs
         /// </summary>
         public SignalingServer(string url)
         {
-            Uri uri = new Uri(url);
-            mServer = new WebSocketServer(uri.Scheme + "://" + uri.Authority);
-            mServer.AddWebSocketService<Client>("/", client => client.Relay = this);
-            mServer.AddWebSocketService<Client>("/shared", client =>
-            {
-                client.Relay = this;
-                client.Shared = true;
-            });
+            mListener.Prefixes.Add("http://" + new Uri(url).Authority + "/");
         }
 
         public void Start()
         {
-            mServer.Start();
+            mListener.Start();
+            Task.Run(AcceptLoop);
         }
 
         /// <summary>
@@ -47,10 +47,79 @@ namespace Braterel.Awrtc.Stubs
         /// </summary>
         public void Stop()
         {
-            if (mServer.IsListening)
+            if (mListener.IsListening == false)
             {
-                mServer.Stop();
+                return;
             }
+            mListener.Stop();
+            List<Client> clients;
+            lock (mLock)
+            {
+                clients = new List<Client>(mClients);
+            }
+            foreach (Client client in clients)
+            {
+                client.Close(WebSocketCloseStatus.EndpointUnavailable);
+            }
+        }
+
+        async Task AcceptLoop()
+        {
+            while (mListener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await mListener.GetContextAsync();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                _ = Serve(context);
+            }
+        }
+
+        /// <summary>
+        /// Runs one client: joins its message fragments and hands each binary message on.
+        /// </summary>
+        async Task Serve(HttpListenerContext context)
+        {
+            string path = context.Request.Url.AbsolutePath.TrimEnd('/');
+            if (context.Request.IsWebSocketRequest == false || (path != "" && path != "/shared"))
+            {
+                context.Response.StatusCode = 404;
+                context.Response.Close();
+                return;
+            }
+            Client client = new Client((await context.AcceptWebSocketAsync(null)).WebSocket, path == "/shared");
+            lock (mLock)
+            {
+                mClients.Add(client);
+            }
+            byte[] buffer = new byte[8192];
+            MemoryStream message = new MemoryStream();
+            try
+            {
+                WebSocketReceiveResult result;
+                while ((result = await client.Socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None)).MessageType != WebSocketMessageType.Close)
+                {
+                    message.Write(buffer, 0, result.Count);
+                    if (result.EndOfMessage && result.MessageType == WebSocketMessageType.Binary)
+                    {
+                        OnMessage(client, message.ToArray());
+                    }
+                    if (result.EndOfMessage)
+                    {
+                        message.SetLength(0);
+                    }
+                }
+                client.Close(WebSocketCloseStatus.NormalClosure);
+            }
+            catch (Exception)
+            {
+            }
+            OnClosed(client);
         }
 
         void OnMessage(Client client, byte[] msg)
@@ -179,6 +248,7 @@ namespace Braterel.Awrtc.Stubs
         {
             lock (mLock)
             {
+                mClients.Remove(client);
                 StopListening(client);
                 foreach (short id in new List<short>(client.Links.Keys))
                 {
@@ -202,13 +272,19 @@ namespace Braterel.Awrtc.Stubs
         /// <summary>
         /// One websocket: its listening addresses and its links, by the ids this client knows.
         /// </summary>
-        class Client : WebSocketBehavior
+        class Client
         {
-            public SignalingServer Relay;
-            public bool Shared;
+            public readonly WebSocket Socket;
+            public readonly bool Shared;
             public readonly List<string> Addresses = new List<string>();
             public readonly Dictionary<short, LinkEnd> Links = new Dictionary<short, LinkEnd>();
             short mNextId = FIRST_SERVER_ID;
+
+            public Client(WebSocket socket, bool shared)
+            {
+                Socket = socket;
+                Shared = shared;
+            }
 
             public short NextId()
             {
@@ -221,30 +297,35 @@ namespace Braterel.Awrtc.Stubs
             }
 
             /// <summary>
-            /// A socket that is already closing drops the message; its close cleans up.
+            /// One send at a time per socket. A socket that is already closing drops the message;
+            /// its close cleans up.
             /// </summary>
             public void SendBytes(byte[] data)
             {
-                try
+                lock (this)
                 {
-                    Send(data);
-                }
-                catch (Exception)
-                {
-                }
-            }
-
-            protected override void OnMessage(WebSocketSharp.MessageEventArgs e)
-            {
-                if (e.IsBinary)
-                {
-                    Relay.OnMessage(this, e.RawData);
+                    try
+                    {
+                        Socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Binary, true, CancellationToken.None).Wait();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
 
-            protected override void OnClose(WebSocketSharp.CloseEventArgs e)
+            public void Close(WebSocketCloseStatus status)
             {
-                Relay.OnClosed(this);
+                lock (this)
+                {
+                    try
+                    {
+                        Socket.CloseOutputAsync(status, "", CancellationToken.None).Wait(1000);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
             }
         }
     }

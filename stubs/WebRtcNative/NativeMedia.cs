@@ -51,6 +51,11 @@ namespace WebRtcNative
             int[] order = sOrder[format];
             int pixels = frame.Width * frame.Height, bpp = order.Length;
             if (length < (uint)(pixels * bpp)) return 0;
+            if (format == ABGR)
+            {
+                Marshal.Copy(frame.Rgba, 0, buffer, pixels * 4);
+                return (uint)(pixels * 4);
+            }
             byte* dst = (byte*)buffer;
             fixed (byte* src = frame.Rgba)
             {

@@ -1,11 +1,12 @@
 // Stands in for the native WebRTC library's polling peer. Instead of ICE, DTLS and SCTP/RTP, two
 // peers meet over one loopback TCP link: CreateOffer listens on 127.0.0.1 port 0 and sends the
 // address as a "typ host" candidate, and the answering side connects to it. The link carries the
-// data channel messages and the local stream's tracks, video frames and audio frames. Its I/O runs
+// data channel messages and the local stream's tracks, video frames (deflated) and audio frames. Its I/O runs
 // on background threads that feed queues which the polling calls drain.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -87,7 +88,7 @@ namespace WebRtcNative
         public void AddSignalingMessage(string msg)
         {
             JsonElement root;
-            try { root = JsonDocument.Parse(msg).RootElement; }
+            try { using (JsonDocument doc = JsonDocument.Parse(msg)) root = doc.RootElement.Clone(); }
             catch (JsonException) { root = default(JsonElement); }
             if (root.ValueKind != JsonValueKind.Object)
             {
@@ -118,8 +119,9 @@ namespace WebRtcNative
                     foreach (JsonElement label in root.GetProperty("channels").EnumerateArray()) { mLabels.Add(label.GetString()); mBuffered.Add(0); }
                     foreach (JsonElement reliable in root.GetProperty("reliable").EnumerateArray()) mReliable.Add(reliable.GetBoolean());
                     Signaling.Add(JsonSerializer.Serialize(new { type = "answer", video = mLocal != null && mLocal.Video, audio = mLocal != null && mLocal.Audio }));
+                    mState = Connecting;
                 }
-                if (mState != Connected) mState = Connecting;
+                else if (mState != Connected) mState = Connecting;   // the link may already be up
             }
             Lib.Log(Lib.Info, mName + (type == "offer" ? "got offer, sent answer" : "got " + type));
         }
@@ -274,6 +276,7 @@ namespace WebRtcNative
         {
             NetworkStream stream = client.GetStream();
             NFrame lastFrame = null;
+            byte[] deflatedRgba = null, deflated = null;
             DateTime audioDue = DateTime.UtcNow;
             try
             {
@@ -307,11 +310,18 @@ namespace WebRtcNative
                     if (frame != null && frame != lastFrame)
                     {
                         lastFrame = frame;
-                        byte[] p = Packet(PVideo, 12 + frame.Rgba.Length);
+                        if (frame.Rgba != deflatedRgba)
+                        {
+                            MemoryStream ms = new MemoryStream();
+                            using (DeflateStream z = new DeflateStream(ms, CompressionLevel.Fastest)) z.Write(frame.Rgba, 0, frame.Rgba.Length);
+                            deflated = ms.ToArray();
+                            deflatedRgba = frame.Rgba;
+                        }
+                        byte[] p = Packet(PVideo, 12 + deflated.Length);
                         BitConverter.TryWriteBytes(new Span<byte>(p, 5, 4), frame.Width);
                         BitConverter.TryWriteBytes(new Span<byte>(p, 9, 4), frame.Height);
                         BitConverter.TryWriteBytes(new Span<byte>(p, 13, 4), frame.Rotation);
-                        frame.Rgba.CopyTo(p, 17);
+                        deflated.CopyTo(p, 17);
                         packets.Add(new KeyValuePair<int, byte[]>(-1, p));
                     }
                     DateTime now = DateTime.UtcNow;
@@ -349,7 +359,7 @@ namespace WebRtcNative
             try
             {
                 Stream stream = client.GetStream();
-                byte[] header = new byte[5];
+                byte[] header = new byte[5], lastDeflated = null, lastRgba = null;
                 while (true)
                 {
                     stream.ReadExactly(header, 0, 5);
@@ -357,6 +367,19 @@ namespace WebRtcNative
                     if (length < 0 || length > 256 << 20) break;
                     byte[] p = new byte[length];
                     stream.ReadExactly(p, 0, length);
+                    NFrame frame = null;
+                    if (header[0] == PVideo)
+                    {
+                        // an unchanged picture arrives as the same deflated bytes and shares the pixels
+                        int w = BitConverter.ToInt32(p, 0), h = BitConverter.ToInt32(p, 4);
+                        if (lastDeflated == null || !p.AsSpan(12).SequenceEqual(lastDeflated))
+                        {
+                            lastDeflated = p.AsSpan(12).ToArray();
+                            lastRgba = new byte[w * h * 4];
+                            using (DeflateStream z = new DeflateStream(new MemoryStream(lastDeflated), CompressionMode.Decompress)) z.ReadExactly(lastRgba, 0, lastRgba.Length);
+                        }
+                        frame = new NFrame(w, h, BitConverter.ToInt32(p, 8), lastRgba);
+                    }
                     lock (mLock)
                     {
                         if (mLink != client) break;
@@ -371,11 +394,10 @@ namespace WebRtcNative
                             mMessagesReceived++;
                             Received.Add(new KeyValuePair<int, byte[]>(p[0], p.AsSpan(1).ToArray()));
                         }
-                        else if (header[0] == PVideo && mRemote != null)
+                        else if (frame != null && mRemote != null)
                         {
                             mFramesReceived++;
-                            int w = BitConverter.ToInt32(p, 0), h = BitConverter.ToInt32(p, 4);
-                            mRemote.OnFrame(new NFrame(w, h, BitConverter.ToInt32(p, 8), p.AsSpan(12).ToArray()));
+                            mRemote.OnFrame(frame);
                         }
                         else if (header[0] == PAudio && mRemote != null)
                         {
@@ -386,7 +408,7 @@ namespace WebRtcNative
                     }
                 }
             }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException || e is EndOfStreamException) { }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException || e is InvalidDataException) { }
             lock (mLock)
             {
                 if (mLink == client)

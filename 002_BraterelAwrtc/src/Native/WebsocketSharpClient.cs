@@ -52,7 +52,6 @@ namespace Braterel.Awrtc.Native
             
 
 
-            mSocket.OnOpen += OnWebsocketOnOpen;
             mSocket.OnError += OnWebsocketOnError;
             mSocket.OnMessage += OnWebsocketOnMessage;
             mSocket.OnClose += OnWebsocketOnClose;
@@ -66,8 +65,15 @@ namespace Braterel.Awrtc.Native
                 mSocket.SslConfiguration.EnabledSslProtocols = sslProtocol;
                 mSocket.SslConfiguration.ServerCertificateValidationCallback = CertCallback;
             }
-            // Returns right away; the result arrives through OnOpen, OnError or OnClose.
-            System.Threading.Tasks.Task.Run(mSocket.Connect);
+            // Returns right away; the result arrives through OnOpen, OnError or OnClose. OnOpen is
+            // raised once Connect has returned: a message received while websocket-sharp still
+            // opens makes it call Delegate.BeginInvoke, which .NET 10 does not support.
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                mSocket.Connect();
+                if (mSocket.ReadyState == WebSocketState.Open)
+                    OnWebsocketOnOpen(mSocket, EventArgs.Empty);
+            });
         }
 
         /// <summary>

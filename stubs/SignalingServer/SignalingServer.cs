@@ -51,7 +51,6 @@ namespace Braterel.Awrtc.Stubs
             {
                 return;
             }
-            mListener.Stop();
             List<Client> clients;
             lock (mLock)
             {
@@ -61,6 +60,8 @@ namespace Braterel.Awrtc.Stubs
             {
                 client.Close(WebSocketCloseStatus.EndpointUnavailable);
             }
+            // After the sockets: stopping writes an HTTP answer on connections still open.
+            mListener.Stop();
         }
 
         async Task AcceptLoop()
@@ -171,7 +172,7 @@ namespace Braterel.Awrtc.Stubs
                         break;
                     case NetEventType.ReliableMessageReceived:
                     case NetEventType.UnreliableMessageReceived:
-                        LinkEnd to;
+                        (Client Other, short OtherId) to;
                         if (client.Links.TryGetValue(id, out to))
                         {
                             to.Other.SendBytes(NetworkEvent.ToByteArray(new NetworkEvent(evt.Type, new ConnectionId(to.OtherId), evt.MessageData)));
@@ -227,8 +228,8 @@ namespace Braterel.Awrtc.Stubs
         /// </summary>
         static void Link(Client a, short idA, Client b, short idB)
         {
-            a.Links[idA] = new LinkEnd(b, idB);
-            b.Links[idB] = new LinkEnd(a, idA);
+            a.Links[idA] = (b, idB);
+            b.Links[idB] = (a, idA);
             b.SendEvent(NetEventType.NewConnection, idB, null);
             a.SendEvent(NetEventType.NewConnection, idA, null);
         }
@@ -238,7 +239,7 @@ namespace Braterel.Awrtc.Stubs
         /// </summary>
         static void Unlink(Client client, short id)
         {
-            LinkEnd link = client.Links[id];
+            (Client Other, short OtherId) link = client.Links[id];
             client.Links.Remove(id);
             link.Other.Links.Remove(link.OtherId);
             link.Other.SendEvent(NetEventType.Disconnected, link.OtherId, null);
@@ -257,18 +258,6 @@ namespace Braterel.Awrtc.Stubs
             }
         }
 
-        class LinkEnd
-        {
-            public readonly Client Other;
-            public readonly short OtherId;
-
-            public LinkEnd(Client other, short otherId)
-            {
-                Other = other;
-                OtherId = otherId;
-            }
-        }
-
         /// <summary>
         /// One websocket: its listening addresses and its links, by the ids this client knows.
         /// </summary>
@@ -277,7 +266,7 @@ namespace Braterel.Awrtc.Stubs
             public readonly WebSocket Socket;
             public readonly bool Shared;
             public readonly List<string> Addresses = new List<string>();
-            public readonly Dictionary<short, LinkEnd> Links = new Dictionary<short, LinkEnd>();
+            public readonly Dictionary<short, (Client Other, short OtherId)> Links = new Dictionary<short, (Client Other, short OtherId)>();
             short mNextId = FIRST_SERVER_ID;
 
             public Client(WebSocket socket, bool shared)
@@ -296,31 +285,27 @@ namespace Braterel.Awrtc.Stubs
                 SendBytes(NetworkEvent.ToByteArray(new NetworkEvent(type, new ConnectionId(id), info)));
             }
 
-            /// <summary>
-            /// One send at a time per socket. A socket that is already closing drops the message;
-            /// its close cleans up.
-            /// </summary>
             public void SendBytes(byte[] data)
             {
-                lock (this)
-                {
-                    try
-                    {
-                        Socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Binary, true, CancellationToken.None).Wait();
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
+                Guarded(() => Socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Binary, true, CancellationToken.None));
             }
 
             public void Close(WebSocketCloseStatus status)
             {
+                Guarded(() => Socket.CloseOutputAsync(status, "", CancellationToken.None));
+            }
+
+            /// <summary>
+            /// One send at a time per socket. A socket that is already closing drops what is
+            /// sent; its close cleans up.
+            /// </summary>
+            void Guarded(Func<Task> send)
+            {
                 lock (this)
                 {
                     try
                     {
-                        Socket.CloseOutputAsync(status, "", CancellationToken.None).Wait(1000);
+                        send().Wait(1000);
                     }
                     catch (Exception)
                     {

@@ -190,6 +190,7 @@ namespace Braterel.Awrtc.Native
                 if (mLogCallback != null)
                 {
                     WebRtcCSharp.WebRtcWrap.ResetLogCallback();
+                    mLogCallback = null;
                 }
             }            
         }

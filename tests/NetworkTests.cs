@@ -83,7 +83,9 @@ namespace Braterel.Awrtc.Tests
         {
             using (var factory = new NativeAwrtcFactory())
             {
-                IDataPeer a = factory.CreateDataPeer(new PeerConfig(new SLogger("a"), 1, 0));
+                var configA = new PeerConfig(new SLogger("a"), 1, 0);
+                Assert.Equal(configA, new PeerConfig(configA));
+                IDataPeer a = factory.CreateDataPeer(new PeerConfig(configA));
                 IDataPeer b = factory.CreateDataPeer(new PeerConfig(new SLogger("b"), 2, 0));
                 a.NegotiateSignaling();
                 b.NegotiateSignaling();
@@ -101,8 +103,19 @@ namespace Braterel.Awrtc.Tests
                 }
                 Assert.Equal(PeerConnectionState.Connected, a.ConnectionState);
                 Assert.Equal(PeerConnectionState.Connected, b.ConnectionState);
-                a.Dispose();
+
+                // once the other side is gone and a's native peer is cleaned up, sending fails
                 b.Dispose();
+                watch.Restart();
+                while (watch.ElapsedMilliseconds < 10000 && a.ConnectionState != PeerConnectionState.Closed)
+                {
+                    a.Update();
+                    Thread.Sleep(10);
+                }
+                Assert.Equal(PeerConnectionState.Closed, a.ConnectionState);
+                Assert.False(a.SendData(new byte[] { 1 }, 0, 1, true));
+                Assert.Equal(-1, a.GetBufferedAmount(true));
+                a.Dispose();
             }
         }
     }

@@ -1,5 +1,7 @@
 // J13 websocket signaling and J10 conferences, through the relay stand-in run in-process on a
 // free loopback port.
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using Braterel.Awrtc.Base;
 using Braterel.Awrtc.Native;
@@ -52,6 +54,72 @@ namespace Braterel.Awrtc.Tests
             finally
             {
                 relay.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A socket that opens at once as a version 2 relay and answers heartbeats only while
+        /// Answer is set; it answers nothing else.
+        /// </summary>
+        class HeartbeatSocket : IWebsocketClient
+        {
+            public static bool Answer;
+            public event OnOpenCallback OnOpen;
+            public event OnMessageCallback OnMessage;
+            public event OnCloseCallback OnClose { add { } remove { } }
+            public event OnErrorCallback OnError { add { } remove { } }
+            public event OnTextMessageCallback OnTextMessage { add { } remove { } }
+            public WebsocketReadyState ReadyState { get { return WebsocketReadyState.OPEN; } }
+
+            public void Connect(string url)
+            {
+                OnOpen(this);
+                OnMessage(this, new byte[] { 201, 2 });
+            }
+
+            public void Send(byte[] data)
+            {
+                if (data[0] == 202 && Answer)
+                    OnMessage(this, new byte[] { 202 });
+            }
+
+            public bool IsAlive() { return true; }
+            public void Send(string data) { }
+            public void Dispose() { }
+        }
+
+        class HeartbeatSocketFactory : AWebsocketFactory
+        {
+            public override IWebsocketClient Create() { return new HeartbeatSocket(); }
+        }
+
+        [Fact]
+        public void J13_HeartbeatTimeoutThenReconnectKeepsTheNewSocket()
+        {
+            AWebsocketFactory previous = AWebsocketFactory.DefaultFactory;
+            AWebsocketFactory.SetDefault(new HeartbeatSocketFactory());
+            try
+            {
+                var heartbeat = new Configuration();
+                heartbeat.Heartbeat = 1;
+                var network = new WebsocketNetwork("ws://relay", heartbeat);
+                var events = new List<NetworkEvent>();
+                var all = new Dictionary<INetwork, List<NetworkEvent>> { { network, events } };
+                HeartbeatSocket.Answer = false;
+                network.StartServer("j13-heartbeat");
+                CallTest.PumpNetworks(() => events.Any(e => e.Type == NetEventType.ServerInitFailed), all);
+
+                // the new socket's first heartbeat is sent, not taken for the old one's missing reply
+                HeartbeatSocket.Answer = true;
+                network.StartServer("j13-heartbeat");
+                var watch = Stopwatch.StartNew();
+                CallTest.PumpNetworks(() => watch.ElapsedMilliseconds > 2500, all);
+                Assert.Single(events, e => e.Type == NetEventType.ServerInitFailed);
+                network.Dispose();
+            }
+            finally
+            {
+                AWebsocketFactory.SetDefault(previous);
             }
         }
 

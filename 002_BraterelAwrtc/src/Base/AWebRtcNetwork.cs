@@ -394,6 +394,7 @@ namespace Braterel.Awrtc.Base
                             var buffer = StringToBuffer(msg);
                             //if we loose this connection id are also loosing the peer
                             mNetworkConfig.SignalingNetwork.SendData(item, buffer.Buffer, buffer.Offset, buffer.ContentLength, true);
+                            buffer.Dispose();
                         }
                     }
 
@@ -496,11 +497,14 @@ namespace Braterel.Awrtc.Base
                         // changes, so RemoveSignalingConnection will not disconnect it again.
                         endPoint.OnSignalingDisconnected();
                         //the signaling connection was supposed to stay alive:
-                        //losing it ends the connection
+                        //losing it ends the connection, or fails it while still negotiating
                         if (mNetworkConfig.KeepSignalingAlive)
                         {
                             mLog.L("Signaling died while KeepSignalingAlive=true. Removing connection.");
-                            HandleDisconnect(evt.ConnectionId);
+                            if (endPoint.InInitialSignaling)
+                                InitialSignalingFailed(evt.ConnectionId, evt.ErrorInfo);
+                            else
+                                HandleDisconnect(evt.ConnectionId);
                         }
                     }
                 }
@@ -520,8 +524,8 @@ namespace Braterel.Awrtc.Base
                     else
                     {
                         // Also reached for messages that arrive after the endpoint was removed.
-                        // The buffer is not disposed on this path.
                         mLog.L("No peer found for id " + evt.ConnectionId.id + ". Dropped signaling message.");
+                        evt.MessageData.Dispose();
                     }
 
                 }

@@ -159,7 +159,7 @@ namespace Braterel.Awrtc.Base
         /// Copies the settings
         /// </summary>
         /// <param name="other"></param>
-        public PeerConfig(PeerConfig other)
+        public PeerConfig(PeerConfig other) : this(other.BaseLogger, other.Id, other.GroupId)
         {
             // A new list, so later changes to either config's server list do not affect the other.
             mIceServers = new List<IceServer>(other.mIceServers);

@@ -79,7 +79,8 @@ namespace Braterel.Awrtc.Base
         /// </summary>
         byte mRemoteProtocolVersion = 1;
         /// <summary>
-        /// Starts true so the first heartbeat round sends instead of timing out.
+        /// True at the start and again at each open, so a socket's first heartbeat round sends
+        /// instead of timing out.
         /// </summary>
         bool mHeartbeatReceived = true;
 
@@ -224,6 +225,7 @@ namespace Braterel.Awrtc.Base
                     // Starts the heartbeat interval at open time rather than at the default
                     // DateTime.
                     mLastHeartbeat = DateTime.Now;
+                    mHeartbeatReceived = true;
                     mLog.L("OnWebsocketOnOpen " + mUrl);
                     mStatus = WebsocketConnectionStatus.Connected;
                     // Announces the local protocol version before any queued events are flushed.

@@ -38,8 +38,8 @@ namespace Braterel.Awrtc.Native
 
         private bool mIsOfferer;
         /// <summary>
-        /// -1 means the channel is not identified yet. SendData and GetBufferedAmount refuse to
-        /// work until both indices are set.
+        /// -1 means the channel is not identified yet, or no longer exists after Cleanup. SendData
+        /// and GetBufferedAmount refuse to work until both indices are set.
         /// </summary>
         private int mUnreliableDc = -1;
         private int mReliableDc = -1;
@@ -221,6 +221,8 @@ namespace Braterel.Awrtc.Native
                 //memory clean up
                 mPeer.Cleanup();
                 mPeer = null;
+                mReliableDc = -1;
+                mUnreliableDc = -1;
                 L("Native peer destroyed");
                 UpdateConnectionState(PeerConnectionState.Closed);
             }
@@ -422,6 +424,7 @@ namespace Braterel.Awrtc.Native
                         }
                         EnqueueOutgoingEvent(reliable, ToMessageDataBuffer(msgBuffer));
                     }
+                    msgBuffer.Dispose();
                     //check for new role negotiation start
                     //per spec:
                     //The negotiationneeded event will fire when a migration to "negotiate" state is made (a "negotiation") and in subsequent situations when additional negotiations are required.

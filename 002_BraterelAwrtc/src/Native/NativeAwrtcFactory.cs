@@ -35,7 +35,7 @@ namespace Braterel.Awrtc.Native
         public static readonly string LOG_TAG = typeof(NativeAwrtcFactory).Name;
 
         private static StaticInitState sStaticInitState = StaticInitState.None;
-        private static ObjInitState mObjInitState = ObjInitState.None;
+        private ObjInitState mObjInitState = ObjInitState.None;
         private static WebRtcCSharp.LoggingSeverity mLogLevel = WebRtcCSharp.LoggingSeverity.LS_NONE;
         private static LogCallback mLogCallback = null;
 

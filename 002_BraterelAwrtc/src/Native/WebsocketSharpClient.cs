@@ -123,14 +123,13 @@ namespace Braterel.Awrtc.Native
 
         private void OnWebsocketOnMessage(Object sender, WebSocketSharp.MessageEventArgs evt)
         {
-            // Text messages are forwarded only if OnMessage is also subscribed.
-            if (OnMessage != null)
+            if (evt.IsBinary)
             {
-                if (evt.IsBinary)
+                if (OnMessage != null)
                     OnMessage(this, evt.RawData);
-                else if (OnTextMessage != null)
-                    OnTextMessage(this, evt.Data);
             }
+            else if (OnTextMessage != null)
+                OnTextMessage(this, evt.Data);
         }
 
         private void OnWebsocketOnError(object sender, WebSocketSharp.ErrorEventArgs e)

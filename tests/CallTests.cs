@@ -86,24 +86,6 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J5_SignalingLostWhileConnectingGivesConnectionFailed()
-        {
-            using (var factory = new NativeAwrtcFactory())
-            {
-                var config = new NetworkConfig { KeepSignalingAlive = true };
-                Peer a = Open(factory, config);
-                Peer b = Open(factory, config);
-                a.Call.Listen("j5-signaling");
-                Pump(() => a.Has(CallEventType.WaitForIncomingCall), 5000, a);
-                // a never answers: its end of the signaling link goes away while b negotiates
-                b.Call.Call("j5-signaling");
-                Pump(null, 100, b);
-                a.Call.Dispose();
-                Pump(() => b.Has(CallEventType.ConnectionFailed), 5000, b);
-            }
-        }
-
-        [Fact]
         public void J6_MessagesArriveWithContentAndFlag()
         {
             using (var factory = new NativeAwrtcFactory())

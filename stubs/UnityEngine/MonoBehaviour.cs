@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not rebuilt): only the MonoBehaviour base class that
-// 003's component derives from. It does nothing; a real Unity host drives components.
+// WebGlCanvasDevice derives from. It does nothing; a real Unity host drives components.
 namespace UnityEngine
 {
     public class MonoBehaviour

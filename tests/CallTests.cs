@@ -25,7 +25,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J1_FactoryStartsAndDisposesItsCalls()
+        public void FactoryStartsAndDisposesItsCalls()
         {
             var factory = new NativeAwrtcFactory();
             Assert.True(factory.IsInitialized);
@@ -41,7 +41,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J5_ListenCallAndTheirFailures()
+        public void ListenCallAndTheirFailures()
         {
             using (var factory = new NativeAwrtcFactory())
             {
@@ -63,7 +63,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J5_DirectConnectionThatFailsGivesConnectionFailed()
+        public void DirectConnectionThatFailsGivesConnectionFailed()
         {
             AWebRtcPeer.sDebugIgnoreTypHost = true;
             try
@@ -86,7 +86,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J6_MessagesArriveWithContentAndFlag()
+        public void MessagesArriveWithContentAndFlag()
         {
             using (var factory = new NativeAwrtcFactory())
             {
@@ -114,7 +114,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J7_HangUpEndsTheOtherSide()
+        public void HangUpEndsTheOtherSide()
         {
             using (var factory = new NativeAwrtcFactory())
             {
@@ -125,7 +125,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J14_CallsShareAGivenSignalingNetwork()
+        public void CallsShareAGivenSignalingNetwork()
         {
             using (var factory = new NativeAwrtcFactory())
             {

@@ -82,7 +82,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J2_NativeLogGoesToSLogAndFollowsTheLevel()
+        public void NativeLogGoesToSLogAndFollowsTheLevel()
         {
             TextWriter stderr = Console.Error;
             LoggingSeverity level = NativeAwrtcFactory.LogLevel;
@@ -120,7 +120,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J3_DevicesAreListedAndSelectable()
+        public void DevicesAreListedAndSelectable()
         {
             using (var factory = new NativeAwrtcFactory())
             {
@@ -140,7 +140,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J4_PushedFramesAreTheLocalAndRemoteFrames()
+        public void PushedFramesAreTheLocalAndRemoteFrames()
         {
             using (var factory = new NativeAwrtcFactory())
             {
@@ -162,7 +162,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J8_MediaCallGivesI420FramesTracksAndAudio()
+        public void MediaCallGivesI420FramesTracksAndAudio()
         {
             using (var factory = new NativeAwrtcFactory())
             {
@@ -203,7 +203,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J8_ConfigureDuringACallSwitchesTheVideo()
+        public void ConfigureDuringACallSwitchesTheVideo()
         {
             using (var factory = new NativeAwrtcFactory())
             {
@@ -226,7 +226,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J9_RequestStatsGivesTheLinksReport()
+        public void RequestStatsGivesTheLinksReport()
         {
             using (var factory = new NativeAwrtcFactory())
             {
@@ -248,7 +248,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J12_MediaNetworkUsedDirectlyGivesRemoteFrames()
+        public void MediaNetworkUsedDirectlyGivesRemoteFrames()
         {
             using (var factory = new NativeAwrtcFactory())
             {

@@ -1,4 +1,4 @@
-// The data-only network (J11) and the rules under every job: the relay protocol's byte form,
+// The data-only network and the rules under every job: the relay protocol's byte form,
 // SendData's argument checks and the peers' role negotiation.
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -19,7 +19,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J11_BasicNetworkConnectsSendsAndDisconnects()
+        public void BasicNetworkConnectsSendsAndDisconnects()
         {
             using (var factory = new NativeAwrtcFactory())
             {

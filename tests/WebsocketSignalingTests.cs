@@ -1,4 +1,4 @@
-// J13 websocket signaling and J10 conferences, through the relay stand-in run in-process on a
+// Websocket signaling and conferences, through the relay stand-in run in-process on a
 // free loopback port.
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,7 +13,7 @@ namespace Braterel.Awrtc.Tests
     public class WebsocketSignalingTests
     {
         [Fact]
-        public void J13_CallsFindEachOtherThroughTheRelay()
+        public void CallsFindEachOtherThroughTheRelay()
         {
             string url = CallTest.FreeUrl();
             var relay = new SignalingServer(url);
@@ -94,7 +94,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J13_HeartbeatTimeoutThenReconnectKeepsTheNewSocket()
+        public void HeartbeatTimeoutThenReconnectKeepsTheNewSocket()
         {
             AWebsocketFactory previous = AWebsocketFactory.DefaultFactory;
             AWebsocketFactory.SetDefault(new HeartbeatSocketFactory());
@@ -124,7 +124,7 @@ namespace Braterel.Awrtc.Tests
         }
 
         [Fact]
-        public void J10_ConferenceOnSharedAddress()
+        public void ConferenceOnSharedAddress()
         {
             string url = CallTest.FreeUrl();
             var relay = new SignalingServer(url);

@@ -48,17 +48,17 @@ namespace Braterel.Awrtc.Tests
                 Peer a = Open(factory, Local);
                 Peer inUse = Open(factory, Local);
                 Peer unknown = Open(factory, Local);
-                a.Call.Listen("j5");
+                a.Call.Listen("listen-call");
                 Pump(() => a.Has(CallEventType.WaitForIncomingCall), 5000, a);
-                Assert.Equal("j5", a.First<WaitForIncomingCallEventArgs>().Address);
-                inUse.Call.Listen("j5");
-                unknown.Call.Call("j5-nobody");
+                Assert.Equal("listen-call", a.First<WaitForIncomingCallEventArgs>().Address);
+                inUse.Call.Listen("listen-call");
+                unknown.Call.Call("nobody");
                 Pump(() => inUse.Has(CallEventType.ListeningFailed) && unknown.Has(CallEventType.ConnectionFailed), 5000, inUse, unknown);
 
                 Peer b = Open(factory, Local);
-                b.Call.Call("j5");
+                b.Call.Call("listen-call");
                 Pump(() => a.Has(CallEventType.CallAccepted) && b.Has(CallEventType.CallAccepted), 10000, a, b);
-                Assert.Throws<InvalidOperationException>(() => b.Call.Call("j5"));
+                Assert.Throws<InvalidOperationException>(() => b.Call.Call("listen-call"));
             }
         }
 
@@ -73,8 +73,8 @@ namespace Braterel.Awrtc.Tests
                     var config = new CommonNetworkConfig { PeerConnectionTimeout = 1000 };
                     Peer a = Open(factory, config);
                     Peer b = Open(factory, config);
-                    a.Call.Listen("j5-direct");
-                    b.Call.Call("j5-direct");
+                    a.Call.Listen("direct-fail");
+                    b.Call.Call("direct-fail");
                     Pump(() => b.Has(CallEventType.ConnectionFailed), 10000, a, b);
                     Assert.False(b.Has(CallEventType.CallAccepted));
                 }
@@ -90,7 +90,7 @@ namespace Braterel.Awrtc.Tests
         {
             using (var factory = new NativeAwrtcFactory())
             {
-                Peer[] ab = Connect(factory, "j6");
+                Peer[] ab = Connect(factory, "messages");
                 Peer a = ab[0], b = ab[1];
                 ConnectionId toA = b.First<CallAcceptedEventArgs>().ConnectionId;
                 b.Call.Send("reliable text");
@@ -118,7 +118,7 @@ namespace Braterel.Awrtc.Tests
         {
             using (var factory = new NativeAwrtcFactory())
             {
-                Peer[] ab = Connect(factory, "j7");
+                Peer[] ab = Connect(factory, "hang-up");
                 ab[1].Call.Dispose();
                 Pump(() => ab[0].Has(CallEventType.CallEnded), 5000, ab[0]);
             }
@@ -132,9 +132,9 @@ namespace Braterel.Awrtc.Tests
                 var signaling = new LocalNetwork();
                 Peer a = Open(factory, Local, signaling);
                 Peer b = Open(factory, Local);
-                a.Call.Listen("j14");
+                a.Call.Listen("shared-signaling");
                 Pump(() => a.Has(CallEventType.WaitForIncomingCall), 5000, a);
-                b.Call.Call("j14");
+                b.Call.Call("shared-signaling");
                 Pump(() => a.Has(CallEventType.CallAccepted) && b.Has(CallEventType.CallAccepted), 10000, a, b);
                 a.Call.Send("over the shared network");
                 Pump(() => b.HasMessage("over the shared network"), 5000, a, b);

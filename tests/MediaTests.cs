@@ -94,7 +94,7 @@ namespace Braterel.Awrtc.Tests
                 NativeAwrtcFactory.SetNativeLogLevel(LoggingSeverity.LS_ERROR);
                 using (var factory = new NativeAwrtcFactory())
                 {
-                    Connect(factory, "j2", new NetworkConfig(), MediaConfig.DefaultOff, MediaConfig.DefaultOff);
+                    Connect(factory, "native-log", new NetworkConfig(), MediaConfig.DefaultOff, MediaConfig.DefaultOff);
                     string text = log.ToString();
                     Assert.Contains("INFO native: (INFO) factory initialized", text);
                     Assert.Contains(" -> Connected", text);
@@ -124,9 +124,9 @@ namespace Braterel.Awrtc.Tests
         {
             using (var factory = new NativeAwrtcFactory())
             {
-                factory.VideoInput.AddDevice("j3-a", 2, 2, 30);
-                factory.VideoInput.AddDevice("j3-b", 2, 2, 30);
-                Assert.Equal(new[] { Camera, "j3-a", "j3-b" }, factory.GetVideoDevices().OrderBy(d => d, StringComparer.Ordinal));
+                factory.VideoInput.AddDevice("device-a", 2, 2, 30);
+                factory.VideoInput.AddDevice("device-b", 2, 2, 30);
+                Assert.Equal(new[] { Camera, "device-a", "device-b" }, factory.GetVideoDevices().OrderBy(d => d, StringComparer.Ordinal));
                 Assert.True(factory.CanSelectVideoDevice());
                 MediaDevice[] inputs = factory.GetAudioInputDevices();
                 MediaDevice[] outputs = factory.GetAudioOutputDevices();
@@ -147,7 +147,7 @@ namespace Braterel.Awrtc.Tests
                 byte[] image = Distinct(4, 2);
                 factory.VideoInput.AddDevice("cam", 4, 2, 30);
                 Assert.True(factory.VideoInput.UpdateFrame("cam", image, 4, 2, 0, false));
-                Peer[] ab = Connect(factory, "j4", new NetworkConfig(), Video("cam"), MediaConfig.DefaultOff);
+                Peer[] ab = Connect(factory, "pushed-frames", new NetworkConfig(), Video("cam"), MediaConfig.DefaultOff);
                 Pump(() => Frames(ab[0], true).Any() && Frames(ab[1], false).Any(), 10000, ab);
                 foreach (IFrame frame in new[] { Frames(ab[0], true).First().Frame, Frames(ab[1], false).First().Frame })
                 {
@@ -170,9 +170,9 @@ namespace Braterel.Awrtc.Tests
                 Pump(() => failing.Has(CallEventType.ConfigurationFailed), 10000, failing);
 
                 // a sends solid (200, 100, 50) video and audio, b audio only
-                factory.VideoInput.AddDevice("j8", 4, 4, 30);
-                factory.VideoInput.UpdateFrame("j8", Solid(4, 4, 200, 100, 50), 4, 4, 0, false);
-                Peer[] ab = Connect(factory, "j8", new NetworkConfig(), Video("j8", FramePixelFormat.I420, true), new MediaConfig { Video = false, Format = FramePixelFormat.I420 });
+                factory.VideoInput.AddDevice("media-call", 4, 4, 30);
+                factory.VideoInput.UpdateFrame("media-call", Solid(4, 4, 200, 100, 50), 4, 4, 0, false);
+                Peer[] ab = Connect(factory, "media-call", new NetworkConfig(), Video("media-call", FramePixelFormat.I420, true), new MediaConfig { Video = false, Format = FramePixelFormat.I420 });
                 Peer a = ab[0], b = ab[1];
                 Assert.True(a.Has(CallEventType.ConfigurationComplete) && b.Has(CallEventType.ConfigurationComplete));
                 var planes = Planes(b);
@@ -207,16 +207,16 @@ namespace Braterel.Awrtc.Tests
         {
             using (var factory = new NativeAwrtcFactory())
             {
-                factory.VideoInput.AddDevice("j8-red", 4, 4, 30);
-                factory.VideoInput.UpdateFrame("j8-red", Solid(4, 4, 255, 0, 0), 4, 4, 0, false);
-                factory.VideoInput.AddDevice("j8-blue", 6, 2, 30);
-                factory.VideoInput.UpdateFrame("j8-blue", Solid(6, 2, 0, 0, 255), 6, 2, 0, false);
+                factory.VideoInput.AddDevice("red", 4, 4, 30);
+                factory.VideoInput.UpdateFrame("red", Solid(4, 4, 255, 0, 0), 4, 4, 0, false);
+                factory.VideoInput.AddDevice("blue", 6, 2, 30);
+                factory.VideoInput.UpdateFrame("blue", Solid(6, 2, 0, 0, 255), 6, 2, 0, false);
                 var config = new NetworkConfig { AllowRenegotiation = true, KeepSignalingAlive = true };
-                Peer[] ab = Connect(factory, "j8-switch", config, Video("j8-red"), MediaConfig.DefaultOff);
+                Peer[] ab = Connect(factory, "switch-video", config, Video("red"), MediaConfig.DefaultOff);
                 Pump(() => Frames(ab[1], false).Any(), 10000, ab);
                 Assert.Equal(4, Frames(ab[1], false).Last().Frame.Width);
 
-                ab[0].Call.Configure(Video("j8-blue"));
+                ab[0].Call.Configure(Video("blue"));
                 Pump(() => Frames(ab[1], false).Last().Frame.Width == 6, 10000, ab);
                 IFrame frame = Frames(ab[1], false).Last().Frame;
                 Assert.Equal(2, frame.Height);
@@ -230,7 +230,7 @@ namespace Braterel.Awrtc.Tests
         {
             using (var factory = new NativeAwrtcFactory())
             {
-                Peer[] ab = Connect(factory, "j9", new NetworkConfig(), MediaConfig.DefaultOff, MediaConfig.DefaultOff);
+                Peer[] ab = Connect(factory, "stats", new NetworkConfig(), MediaConfig.DefaultOff, MediaConfig.DefaultOff);
                 Peer a = ab[0], b = ab[1];
                 b.Call.Send("counted");
                 Pump(() => a.HasMessage("counted"), 10000, a, b);
@@ -253,8 +253,8 @@ namespace Braterel.Awrtc.Tests
             using (var factory = new NativeAwrtcFactory())
             {
                 byte[] image = Distinct(2, 2);
-                factory.VideoInput.AddDevice("j12", 2, 2, 30);
-                factory.VideoInput.UpdateFrame("j12", image, 2, 2, 0, false);
+                factory.VideoInput.AddDevice("media-network", 2, 2, 30);
+                factory.VideoInput.UpdateFrame("media-network", image, 2, 2, 0, false);
                 IMediaNetwork server = factory.CreateMediaNetwork(new NetworkConfig());
 #pragma warning disable CS0618
                 IMediaNetwork client = factory.CreateMediaNetwork(new SignalingConfig(new LocalNetwork()), null);
@@ -262,14 +262,14 @@ namespace Braterel.Awrtc.Tests
                 var s = new List<NetworkEvent>();
                 var c = new List<NetworkEvent>();
                 var all = new Dictionary<INetwork, List<NetworkEvent>> { { server, s }, { client, c } };
-                server.Configure(Video("j12"));
+                server.Configure(Video("media-network"));
                 client.Configure(MediaConfig.DefaultOff);
                 PumpNetworks(() => server.GetConfigurationState() == MediaConfigurationState.Successful
                     && client.GetConfigurationState() == MediaConfigurationState.Successful, all);
 
-                server.StartServer("j12");
+                server.StartServer("media-network");
                 PumpNetworks(() => s.Any(e => e.Type == NetEventType.ServerInitialized), all);
-                ConnectionId toServer = client.Connect("j12");
+                ConnectionId toServer = client.Connect("media-network");
                 IFrame frame = null;
                 PumpNetworks(() => c.Any(e => e.Type == NetEventType.NewConnection && e.ConnectionId == toServer)
                     && (frame != null || (frame = client.TryGetFrame(toServer)) != null), all);

@@ -30,9 +30,9 @@ namespace Braterel.Awrtc.Tests
                 var s = new List<NetworkEvent>();
                 var c = new List<NetworkEvent>();
                 var all = new Dictionary<INetwork, List<NetworkEvent>> { { server, s }, { client, c } };
-                server.StartServer("j11");
+                server.StartServer("basic-network");
                 PumpNetworks(() => Has(s, NetEventType.ServerInitialized), all);
-                ConnectionId toServer = client.Connect("j11");
+                ConnectionId toServer = client.Connect("basic-network");
                 PumpNetworks(() => Has(s, NetEventType.NewConnection) && Has(c, NetEventType.NewConnection), all);
                 Assert.Equal(toServer, c.Single(e => e.Type == NetEventType.NewConnection).ConnectionId);
                 ConnectionId toClient = s.Single(e => e.Type == NetEventType.NewConnection).ConnectionId;

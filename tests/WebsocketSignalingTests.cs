@@ -28,7 +28,7 @@ namespace Braterel.Awrtc.Tests
                     Peer a = CallTest.Open(factory, config, new WebsocketNetwork(url, heartbeat));
                     Peer b = CallTest.Open(factory, config);
                     Peer c = CallTest.Open(factory, config);
-                    a.Call.Listen("j13");
+                    a.Call.Listen("relay");
                     c.Call.Call("nobody-listens");
                     CallTest.Pump(() => a.Has(CallEventType.WaitForIncomingCall) && c.Has(CallEventType.ConnectionFailed), 10000, a, b, c);
 
@@ -36,7 +36,7 @@ namespace Braterel.Awrtc.Tests
                     CallTest.Pump(null, 3500, a, b, c);
                     Assert.False(a.Has(CallEventType.ListeningFailed));
 
-                    b.Call.Call("j13");
+                    b.Call.Call("relay");
                     CallTest.Pump(() => a.Has(CallEventType.CallAccepted) && b.Has(CallEventType.CallAccepted), 10000, a, b, c);
                     a.Call.Send("from a");
                     b.Call.Send("from b");
@@ -45,7 +45,7 @@ namespace Braterel.Awrtc.Tests
                     CallTest.Pump(() => a.Has(CallEventType.CallEnded), 10000, a, c);
 
                     // c is Configured again after its failed call; its listening ends with the relay.
-                    c.Call.Listen("j13-stop");
+                    c.Call.Listen("relay-stop");
                     CallTest.Pump(() => c.Has(CallEventType.WaitForIncomingCall), 10000, c);
                     relay.Stop();
                     CallTest.Pump(() => c.Has(CallEventType.ListeningFailed), 10000, c);
@@ -106,12 +106,12 @@ namespace Braterel.Awrtc.Tests
                 var events = new List<NetworkEvent>();
                 var all = new Dictionary<INetwork, List<NetworkEvent>> { { network, events } };
                 HeartbeatSocket.Answer = false;
-                network.StartServer("j13-heartbeat");
+                network.StartServer("heartbeat");
                 CallTest.PumpNetworks(() => events.Any(e => e.Type == NetEventType.ServerInitFailed), all);
 
                 // the new socket's first heartbeat is sent, not taken for the old one's missing reply
                 HeartbeatSocket.Answer = true;
-                network.StartServer("j13-heartbeat");
+                network.StartServer("heartbeat");
                 var watch = Stopwatch.StartNew();
                 CallTest.PumpNetworks(() => watch.ElapsedMilliseconds > 2500, all);
                 Assert.Single(events, e => e.Type == NetEventType.ServerInitFailed);
@@ -137,7 +137,7 @@ namespace Braterel.Awrtc.Tests
                     Peer[] peers = { CallTest.Open(factory, config), CallTest.Open(factory, config), CallTest.Open(factory, config) };
                     foreach (Peer peer in peers)
                     {
-                        peer.Call.Listen("j10");
+                        peer.Call.Listen("conference");
                     }
                     CallTest.Pump(() => peers.All(p => p.Has(CallEventType.CallAccepted, 2)), 15000, peers);
                     peers[0].Call.Send("to all");

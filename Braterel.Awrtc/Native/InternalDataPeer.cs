@@ -96,7 +96,7 @@ namespace Braterel.Awrtc.Native
             return false;
         }
 
-        protected PollingPeer CreatePollingPeer(WebRtcCSharp.PeerConfig config, WebRtcCSharp.MediaConfig mc)
+        protected PollingPeer CreatePollingPeer(WebRtcCSharp.PeerConfig config, WebRtcCSharp.MediaConfig mediaConfig)
         {
             //forgive me lord this thing should be copied!
             WebRtcCSharp.PeerIdentity identity = new WebRtcCSharp.PeerIdentity();
@@ -106,7 +106,7 @@ namespace Braterel.Awrtc.Native
             identity.peerId = mPeerConfig.Id;
             config.identity = identity;
 
-            return mFactory.NativeFactory.CreatePollingPeer(config, mc, mUseIceRestart);
+            return mFactory.NativeFactory.CreatePollingPeer(config, mediaConfig, mUseIceRestart);
         }
         #endregion setup
 

@@ -70,7 +70,7 @@ namespace Braterel.Awrtc.Native
             }
             else
             {
-                SLog.LW("DataChannels are deactivated. This is experimental only. Remove UseUseDataChannels = false to avoid this warning.", AWebRtcPeer.LOGTAG);
+                SLog.LW("DataChannels are deactivated. This is experimental only. Remove UseDataChannels = false to avoid this warning.", AWebRtcPeer.LOGTAG);
             }
         }
 
@@ -192,8 +192,8 @@ namespace Braterel.Awrtc.Native
             WebRtcCSharp.PeerConfig configuration = CreatePeerConfig(lIceServers);
 
             SLog.L("Creating native media peer using config: " + ToLog(configuration), AWebRtcPeer.LOGTAG);
-            var res = CreatePollingPeer(configuration, constraints);
-            if (res == null)
+            var peer = CreatePollingPeer(configuration, constraints);
+            if (peer == null)
             {
                 mLog.LW("Failed to create a peer using the configuration: " + configuration);
                 mPeer = null;
@@ -201,7 +201,7 @@ namespace Braterel.Awrtc.Native
             }
             else
             {
-                mPeer = res;
+                mPeer = peer;
                 return true;
             }
         }

@@ -36,12 +36,12 @@ namespace Braterel.Awrtc.Native
 
         private static StaticInitState sStaticInitState = StaticInitState.None;
         private ObjInitState mObjInitState = ObjInitState.None;
-        private static WebRtcCSharp.LoggingSeverity mLogLevel = WebRtcCSharp.LoggingSeverity.LS_NONE;
-        private static LogCallback mLogCallback = null;
+        private static WebRtcCSharp.LoggingSeverity sLogLevel = WebRtcCSharp.LoggingSeverity.LS_NONE;
+        private static LogCallback sLogCallback = null;
 
         public static WebRtcCSharp.LoggingSeverity LogLevel
         {
-            get { return mLogLevel; }
+            get { return sLogLevel; }
         }
 
         //it would be better to call dispose but this
@@ -96,8 +96,7 @@ namespace Braterel.Awrtc.Native
 
         public static MediaDevice FromNative(WebRtcCSharp.MediaDevice dev)
         {
-            MediaDevice ret = new MediaDevice(dev.name, dev.id);
-            return ret;
+            return new MediaDevice(dev.name, dev.id);
         }
 
         public static MediaDevice[] FromNative(MediaDeviceVector dev)
@@ -179,32 +178,32 @@ namespace Braterel.Awrtc.Native
             TryStaticInit();
             if (logLevel != WebRtcCSharp.LoggingSeverity.LS_NONE)
             {
-                if (mLogCallback == null)
+                if (sLogCallback == null)
                 {
-                    mLogCallback = new LogCallback(OnNativeLog);
-                    WebRtcCSharp.WebRtcWrap.SetLogCallback(mLogCallback, logLevel);
+                    sLogCallback = new LogCallback(OnNativeLog);
+                    WebRtcCSharp.WebRtcWrap.SetLogCallback(sLogCallback, logLevel);
                 }
             }
             else
             {
-                if (mLogCallback != null)
+                if (sLogCallback != null)
                 {
                     WebRtcCSharp.WebRtcWrap.ResetLogCallback();
-                    mLogCallback = null;
+                    sLogCallback = null;
                 }
             }            
         }
 
-        public static void SetNativeLogLevel(LoggingSeverity minServerity)
+        public static void SetNativeLogLevel(LoggingSeverity minSeverity)
         {
             TryStaticInit();
-            SetNativeLogLevelInternal(minServerity);
+            SetNativeLogLevelInternal(minSeverity);
         }
 
-        private static void SetNativeLogLevelInternal(LoggingSeverity minServerity) {
-            SLog.L("Set native log to " + minServerity.ToString());
-            mLogLevel = minServerity;
-            WebRtcCSharp.WebRtcWrap.SetDebugLogLevel(minServerity);
+        private static void SetNativeLogLevelInternal(LoggingSeverity minSeverity) {
+            SLog.L("Set native log to " + minSeverity.ToString());
+            sLogLevel = minSeverity;
+            WebRtcCSharp.WebRtcWrap.SetDebugLogLevel(minSeverity);
         }
 
         public string[] GetVideoDevices()
@@ -347,7 +346,6 @@ namespace Braterel.Awrtc.Native
                     mFactory.Dispose();                    
                     SLog.L("Destroyed internal factory.", LOG_TAG);
                     Interlocked.Decrement(ref sActiveInstances);
-                    int count = sActiveInstances;
                     mFactory = null;
                 }
                 SLog.L("Factory disposed.", LOG_TAG);

@@ -31,7 +31,7 @@ namespace Braterel.Awrtc.Native
         {
             // Each peer gets its own config that carries both the connection id and this network's
             // Id.
-            PeerConfig localConfig = new PeerConfig((NetworkConfig)mNetworkConfig, mLog, id, Id);
+            PeerConfig localConfig = new PeerConfig(mNetworkConfig, mLog, id, Id);
             IMediaPeer peer = Factory.CreateMediaPeer(localConfig, mConfig);
             if (null == peer)
             {
@@ -77,10 +77,10 @@ namespace Braterel.Awrtc.Native
             //get exisiting peer
             if (TryGetPeer(id, out peer))
             {
-                InternalMediaPeer mc = peer as InternalMediaPeer;
-                if (null != mc)
+                InternalMediaPeer mediaPeer = peer as InternalMediaPeer;
+                if (null != mediaPeer)
                 {
-                    return mc.DequeueAudioFrames();
+                    return mediaPeer.DequeueAudioFrames();
                 }
             }
             // Null covers both an unknown id and a peer that is not an InternalMediaPeer.

@@ -61,9 +61,7 @@ namespace Braterel.Awrtc.Native
                 RtcEvent rtcEvent = null;
                 while ((rtcEvent = nativeNetwork.DequeueRtcEvent()) != null)
                 {
-                    CallEventArgs arg;
-                    arg = new RtcEventArgs(rtcEvent);
-                    TriggerCallEvent(arg);
+                    TriggerCallEvent(new RtcEventArgs(rtcEvent));
                 }
             }
         }
@@ -84,8 +82,7 @@ namespace Braterel.Awrtc.Native
                 AudioFrames frames = null;
                 while ((frames = nativeNetwork.DequeueAudioFrames(id)) != null)
                 {
-                    CallEventArgs args = new AudioFramesEventArgs(id, frames);
-                    TriggerCallEvent(args);
+                    TriggerCallEvent(new AudioFramesEventArgs(id, frames));
                 }
             }
 

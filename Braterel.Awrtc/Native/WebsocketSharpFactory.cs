@@ -12,11 +12,11 @@ namespace Braterel.Awrtc.Native
     /// </summary>
     public class WebsocketSharpFactory : AWebsocketFactory
     {
-        private static RemoteCertificateValidationCallback mCertCallback;
+        private static RemoteCertificateValidationCallback sCertCallback;
         public static RemoteCertificateValidationCallback CertCallbackOverride
         {
-            get { return WebsocketSharpFactory.mCertCallback; }
-            set { WebsocketSharpFactory.mCertCallback = value; }
+            get { return WebsocketSharpFactory.sCertCallback; }
+            set { WebsocketSharpFactory.sCertCallback = value; }
         }
 
         public WebsocketSharpFactory()
@@ -39,7 +39,7 @@ namespace Braterel.Awrtc.Native
             {
                 return true;
             }
-            SLog.LE(string.Format("Certificate:\n- Issuer: {0}\n- Subject: {1}", certificate.Issuer, certificate.Subject) + " SslPolicityErrors: " + sslPolicyErrors.ToString() + ". This error indicates a problem with the server side ");
+            SLog.LE(string.Format("Certificate:\n- Issuer: {0}\n- Subject: {1}", certificate.Issuer, certificate.Subject) + " SslPolicyErrors: " + sslPolicyErrors.ToString() + ". This error indicates a problem with the server side ");
 
 
             // If there are errors in the certificate chain, look at each error to determine the cause.

@@ -76,7 +76,7 @@ namespace Braterel.Awrtc.Native
             }
 
 
-            //Second step, the LONG WebrtcCSharp option scheme:
+            //Second step, the LONG WebRtcCSharp option scheme:
             if (config is NativeMediaConfig)
             {
                 NativeMediaConfig nativeConfig = config as NativeMediaConfig;                

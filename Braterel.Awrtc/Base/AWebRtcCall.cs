@@ -1,4 +1,3 @@
-using Braterel.Awrtc.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -361,8 +360,7 @@ namespace Braterel.Awrtc.Base
                 // polled when LocalFrameEvents is on.
                 IFrame frame = mNetwork.TryGetFrame(ConnectionId.INVALID);
                 if (frame != null) {
-                    CallEventArgs args = new FrameUpdateEventArgs(ConnectionId.INVALID, frame);
-                    TriggerCallEvent(args);
+                    TriggerCallEvent(new FrameUpdateEventArgs(ConnectionId.INVALID, frame));
                     if (mIsDisposed)
                         return;
                 }
@@ -377,8 +375,7 @@ namespace Braterel.Awrtc.Base
                         if (mNetwork != null) {
                             IFrame frame = mNetwork.TryGetFrame(id);
                             if (frame != null) {
-                                CallEventArgs args = new FrameUpdateEventArgs(id, frame);
-                                TriggerCallEvent(args);
+                                TriggerCallEvent(new FrameUpdateEventArgs(id, frame));
                                 if (mIsDisposed)
                                     return;
                             }

@@ -157,9 +157,8 @@ namespace Braterel.Awrtc.Base
             // servers during use.
             mNetworkConfig = new CommonNetworkConfig(signalingConfig);
 
-            if(mNetworkConfig.SignalingNetwork is WebsocketNetwork)
+            if(mNetworkConfig.SignalingNetwork is WebsocketNetwork web)
             {                
-                var web = (WebsocketNetwork)mNetworkConfig.SignalingNetwork;
                 //forward logger to websocket network
                 web.AttachBaseLogger(mLog);
             }
@@ -405,7 +404,7 @@ namespace Braterel.Awrtc.Base
                     if (ep.Peer.ConnectionState == PeerConnectionState.Connected && ep.InInitialSignaling)
                     {
                         mLog.L("New peer " + ep.Peer.LocalId + " connection established. Signaling succeeded.");
-                        ConnectionEtablished(ep);
+                        ConnectionEstablished(ep);
                     }
                     else if (ep.Peer.SignalingState == PeerSignalingState.Failed && ep.InInitialSignaling)
                     {
@@ -680,12 +679,7 @@ namespace Braterel.Awrtc.Base
         {
             var conId = mNetworkConfig.SignalingNetwork.Connect(address);
             mLog.L("new outgoing connection with id: " + conId.id);
-            var endpoint = AddNewEndpoint(conId, false);
-            if (endpoint == null)
-            {
-                return null;
-            }
-            return endpoint;
+            return AddNewEndpoint(conId, false);
         }
         /// <summary>
         /// Adds a new incoming connection using the given id
@@ -734,7 +728,7 @@ namespace Braterel.Awrtc.Base
             return ret;
         }
 
-        void ConnectionEtablished(EndPoint ep)
+        void ConnectionEstablished(EndPoint ep)
         {
             IDataPeer peer = ep.Peer;
             //peer got connected. all active/successfull connections 
@@ -811,8 +805,7 @@ namespace Braterel.Awrtc.Base
                 RemoveEndpoint(peerInfo);
             }
             //even if we couldnt find a dead peer remove it
-            NetworkEvent evt = new NetworkEvent(NetEventType.Disconnected, id);
-            mEvents.Enqueue(evt);
+            mEvents.Enqueue(new NetworkEvent(NetEventType.Disconnected, id));
         }
 
         MessageDataBuffer StringToBuffer(string msg)
@@ -822,7 +815,7 @@ namespace Braterel.Awrtc.Base
             int len = UnicodeEncoding.Unicode.GetByteCount(msg);
             var buffer = ByteArrayBuffer.Get(len, false);
             UnicodeEncoding.Unicode.GetBytes(msg, 0, msg.Length, buffer.Buffer, buffer.Offset);
-            (buffer as ByteArrayBuffer).ContentLength = len;
+            buffer.ContentLength = len;
             return buffer;
         }
 

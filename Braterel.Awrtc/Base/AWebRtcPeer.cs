@@ -111,7 +111,7 @@ namespace Braterel.Awrtc.Base
             mInActiveRoleNegotiation = true;
             // Plain digits, so AddSignalingMessage on the other side recognises it as a
             // negotiation message and not as SDP or a candidate.
-            string strNumber = newNumber.ToString() ?? "";
+            string strNumber = newNumber.ToString();
             L("Start role negotiation " + strNumber);
             EnqueueOutgoingSignaling(strNumber);
         }

@@ -53,19 +53,19 @@ namespace Braterel.Awrtc.Base
     public class AwrtcTime
     {
 
-        static MockTimeProvider mTimeProvider = null;
+        static MockTimeProvider sTimeProvider = null;
 
         public static DateTime Now
         {
             get
             {
-                if(mTimeProvider == null)
+                if(sTimeProvider == null)
                 {
                     return DateTime.Now;
                 }
                 else
                 {
-                    return mTimeProvider.Now;
+                    return sTimeProvider.Now;
                 }
             }
         }
@@ -75,10 +75,10 @@ namespace Braterel.Awrtc.Base
         /// </summary>
         internal static MockTimeProvider InjectProvider()
         {
-            if (mTimeProvider != null)
+            if (sTimeProvider != null)
                 throw new InvalidOperationException("Another MockTimeProvider is still in use. Make sure the previous test called Dispose correctly!");
-            mTimeProvider = new MockTimeProvider();
-            return mTimeProvider;
+            sTimeProvider = new MockTimeProvider();
+            return sTimeProvider;
         }
         
         /// <summary>
@@ -87,10 +87,10 @@ namespace Braterel.Awrtc.Base
         /// </summary>
         internal static void Reset(MockTimeProvider provider)
         {
-            if (mTimeProvider != provider)
+            if (sTimeProvider != provider)
                 throw new InvalidOperationException("Attempting to call reset with a MockTimeProvider that is not active." +
                     "Trying to run two tests in parallel? This is not supported!");
-            mTimeProvider = null;
+            sTimeProvider = null;
         }
 
     }

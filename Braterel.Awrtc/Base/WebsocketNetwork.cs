@@ -11,7 +11,7 @@ namespace Braterel.Awrtc.Base
     /// multiplexed as NetworkEvents. Every public method takes mLock, and websocket callbacks take
     /// it too, so they may arrive on other threads.
     /// </summary>
-    public class WebsocketNetwork : IBasicNetwork, INetwork, IDisposable
+    public class WebsocketNetwork : IBasicNetwork
     {
         readonly bool LOG_ALL_EVENTS;
 
@@ -178,8 +178,8 @@ namespace Braterel.Awrtc.Base
             {
                 // Whole seconds, truncated, so with a heartbeat of 30 a gap of 29.9 s does not yet
                 // count.
-                int sEclipsed = (int)(DateTime.Now - mLastHeartbeat).TotalSeconds;
-                if (sEclipsed >= mConfig.Heartbeat)
+                int secondsElapsed = (int)(DateTime.Now - mLastHeartbeat).TotalSeconds;
+                if (secondsElapsed >= mConfig.Heartbeat)
                 {
                     if( mRemoteProtocolVersion > 1 && 
                         mHeartbeatReceived == false)
@@ -268,14 +268,14 @@ namespace Braterel.Awrtc.Base
             }
         }
 
-        void OnWebsocketOnError(object sender, string e)
+        void OnWebsocketOnError(object sender, string error)
         {
             try
             {
                 lock (mLock)
                 {
-                    mLog.LE("OnError: " + e);
-                    Cleanup(true, e);
+                    mLog.LE("OnError: " + error);
+                    Cleanup(true, error);
                 }
             }
             catch (System.Exception ex)
@@ -560,8 +560,7 @@ namespace Braterel.Awrtc.Base
 
         void SendNetworkEvent(NetworkEvent evt)
         {
-            byte[] raw = NetworkEvent.ToByteArray(evt);
-            InternalSend(raw);
+            InternalSend(NetworkEvent.ToByteArray(evt));
         }
 
 
@@ -723,8 +722,7 @@ namespace Braterel.Awrtc.Base
         {
             lock (mLock)
             {
-                var evt = new NetworkEvent(NetEventType.Disconnected, id);
-                EnqueueOutgoing(evt);
+                EnqueueOutgoing(new NetworkEvent(NetEventType.Disconnected, id));
             }
         }
 
@@ -785,8 +783,7 @@ namespace Braterel.Awrtc.Base
                 mLog.L("Connecting to " + address);
                 var connectionId = NextConnectionId();
                 mConnecting.Add(connectionId);
-                var connectObject = new NetworkEvent(NetEventType.NewConnection, connectionId, address);
-                EnqueueOutgoing(connectObject);
+                EnqueueOutgoing(new NetworkEvent(NetEventType.NewConnection, connectionId, address));
                 EnsureServerConnection();
                 return connectionId;
             }

@@ -81,9 +81,9 @@ namespace WebRtcNative
             U = Y + Width * Height;
             V = U + ChromaWidth * ChromaHeight;
             byte* y = (byte*)Y, u = (byte*)U, v = (byte*)V;
-            byte[] c = f.Rgba;
+            byte[] rgba = f.Rgba;
             for (int p = 0; p < Width * Height; p++)
-                y[p] = (byte)(((66 * c[p * 4] + 129 * c[p * 4 + 1] + 25 * c[p * 4 + 2] + 128) >> 8) + 16);
+                y[p] = (byte)(((66 * rgba[p * 4] + 129 * rgba[p * 4 + 1] + 25 * rgba[p * 4 + 2] + 128) >> 8) + 16);
             for (int cy = 0; cy < ChromaHeight; cy++)
             {
                 for (int cx = 0; cx < ChromaWidth; cx++)
@@ -93,7 +93,7 @@ namespace WebRtcNative
                         for (int px = cx * 2; px < Math.Min(cx * 2 + 2, Width); px++, n++)
                         {
                             int i = (py * Width + px) * 4;
-                            r += c[i]; g += c[i + 1]; b += c[i + 2];
+                            r += rgba[i]; g += rgba[i + 1]; b += rgba[i + 2];
                         }
                     r /= n; g /= n; b /= n;
                     u[cy * ChromaWidth + cx] = (byte)(((-38 * r - 74 * g + 112 * b + 128) >> 8) + 128);
@@ -182,18 +182,18 @@ namespace WebRtcNative
 
         private NStream() { }
 
-        private NStream(NFactory factory, NMediaConfig c)
+        private NStream(NFactory factory, NMediaConfig config)
         {
             mFactory = factory;
-            Video = c.video;
-            Audio = c.audio;
-            mReturnFrames = c.return_local_video;
-            mDevice = c.videoDeviceName == "" || c.videoDeviceName == NFactory.Camera ? null : c.videoDeviceName;
+            Video = config.video;
+            Audio = config.audio;
+            mReturnFrames = config.return_local_video;
+            mDevice = config.videoDeviceName == "" || config.videoDeviceName == NFactory.Camera ? null : config.videoDeviceName;
             if (Video && mDevice == null)
             {
-                mCameraWidth = c.idealWidth > 0 ? c.idealWidth : 640;
-                mCameraHeight = c.idealHeight > 0 ? c.idealHeight : 480;
-                mFps = c.idealFrameRate > 0 ? c.idealFrameRate : c.maxFrameRate > 0 ? c.maxFrameRate : 30;
+                mCameraWidth = config.idealWidth > 0 ? config.idealWidth : 640;
+                mCameraHeight = config.idealHeight > 0 ? config.idealHeight : 480;
+                mFps = config.idealFrameRate > 0 ? config.idealFrameRate : config.maxFrameRate > 0 ? config.maxFrameRate : 30;
                 mBlank = new byte[mCameraWidth * mCameraHeight * 4];
                 for (int i = 3; i < mBlank.Length; i += 4) mBlank[i] = 255;
             }

@@ -27,7 +27,7 @@ namespace WebRtcNative
         public readonly SyncQueue<KeyValuePair<int, byte[]>> Received = new SyncQueue<KeyValuePair<int, byte[]>>();
 
         private readonly object mLock = new object();
-        private readonly string mName;
+        private readonly string mLogPrefix;
         private readonly List<string> mLabels = new List<string>();
         private readonly List<bool> mReliable = new List<bool>();
         private readonly List<int> mBuffered = new List<int>();
@@ -41,8 +41,8 @@ namespace WebRtcNative
 
         public NPeer(string name)
         {
-            mName = "peer " + name + ": ";
-            Lib.Log(Lib.Info, mName + "created");
+            mLogPrefix = "peer " + name + ": ";
+            Lib.Log(Lib.Info, mLogPrefix + "created");
         }
 
         public int State { get { lock (mLock) return mState; } }
@@ -53,7 +53,7 @@ namespace WebRtcNative
         {
             int state = State;
             if (state == mLoggedState) return;
-            Lib.Log(state == Failed ? Lib.Warning : Lib.Info, mName + sStateNames[mLoggedState] + " -> " + sStateNames[state]);
+            Lib.Log(state == Failed ? Lib.Warning : Lib.Info, mLogPrefix + sStateNames[mLoggedState] + " -> " + sStateNames[state]);
             mLoggedState = state;
         }
 
@@ -82,7 +82,7 @@ namespace WebRtcNative
                 TcpListener listener = mListener;
                 Start(() => Accept(listener));
             }
-            Lib.Log(Lib.Info, mName + "offer " + offer + " and candidate " + candidate);
+            Lib.Log(Lib.Info, mLogPrefix + "offer " + offer + " and candidate " + candidate);
         }
 
         public void AddSignalingMessage(string msg)
@@ -93,14 +93,14 @@ namespace WebRtcNative
             if (root.ValueKind != JsonValueKind.Object)
             {
                 Errors.Add("Unknown signaling message: " + msg);
-                Lib.Log(Lib.Error, mName + "unknown signaling message " + msg);
+                Lib.Log(Lib.Error, mLogPrefix + "unknown signaling message " + msg);
                 return;
             }
             if (root.TryGetProperty("candidate", out JsonElement cand))
             {
                 string[] parts = cand.GetString().Split(' ');
                 int typ = Array.IndexOf(parts, "typ");
-                Lib.Log(Lib.Info, mName + "connecting to candidate " + cand.GetString());
+                Lib.Log(Lib.Info, mLogPrefix + "connecting to candidate " + cand.GetString());
                 if (typ >= 2 && IPAddress.TryParse(parts[typ - 2], out IPAddress address) && int.TryParse(parts[typ - 1], out int port))
                     Start(() => Connect(address, port));
                 else
@@ -123,7 +123,7 @@ namespace WebRtcNative
                 }
                 else if (mState != Connected) mState = Connecting;   // the link may already be up
             }
-            Lib.Log(Lib.Info, mName + (type == "offer" ? "got offer, sent answer" : "got " + type));
+            Lib.Log(Lib.Info, mLogPrefix + (type == "offer" ? "got offer, sent answer" : "got " + type));
         }
 
         public int CountOpenedDataChannels() { lock (mLock) return mState == Connected ? mLabels.Count : 0; }
@@ -162,7 +162,7 @@ namespace WebRtcNative
         public void SetLocalStream(NStream stream)
         {
             lock (mLock) { mLocal = stream; mTracksDirty = true; Monitor.PulseAll(mLock); }
-            Lib.Log(Lib.Info, mName + "local stream " + (stream == null ? "removed" : "set, video " + stream.Video + ", audio " + stream.Audio));
+            Lib.Log(Lib.Info, mLogPrefix + "local stream " + (stream == null ? "removed" : "set, video " + stream.Video + ", audio " + stream.Audio));
         }
 
         public void RequestStats()
@@ -182,7 +182,7 @@ namespace WebRtcNative
         public void RestartIce()
         {
             lock (mLock) { StopLink(); if (!mClosed) mState = Connecting; }
-            Lib.Log(Lib.Info, mName + "ice restart");
+            Lib.Log(Lib.Info, mLogPrefix + "ice restart");
         }
 
         public void Close()
@@ -194,7 +194,7 @@ namespace WebRtcNative
                 StopLink();
                 mState = Disconnected;
             }
-            Lib.Log(Lib.Info, mName + "closed");
+            Lib.Log(Lib.Info, mLogPrefix + "closed");
         }
 
         public void Cleanup()

@@ -208,7 +208,7 @@ namespace WebRtcCSharp
             Get<NLazyFrame>(self).CopyTo(y, yStride, u, uStride, v, vStride);
         }
 
-        public static IntPtr new_AudioFrames__SWIG_0() { return New(new NAudioFrames(new short[0], 48000, 1)); }
+        public static IntPtr new_AudioFrames__SWIG_0() { return New(new NAudioFrames(new short[0], NStream.SampleRate, 1)); }
         public static IntPtr new_AudioFrames__SWIG_1(IntPtr data, int bits_per_sample, int sample_rate, uint number_of_channels, uint number_of_frames)
         {
             if (bits_per_sample != 16 || (data == IntPtr.Zero && number_of_frames > 0))
